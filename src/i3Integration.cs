@@ -1,0 +1,99 @@
+using System.Diagnostics;
+using System.Collections.Generic;
+using Newtonsoft.Json;
+using System.Xml;
+
+namespace TopBar{
+    public class i3Integration
+    {
+        private List<Workspace> workspaces;
+        private string monitor = "";
+        public struct Workspace{
+            public string name;
+            public bool isFocused;
+        };
+
+        public i3Integration(string monitor)
+        {
+            this.monitor = monitor;
+            workspaces = new List<Workspace>();
+        }
+
+        public void RefreshWorkspaces(){
+            workspaces.Clear();
+            // The command is quoted as one argument because it is passed to sh -c.
+            string output = RunProgram("\"i3-msg -t GET_WORKSPACES\"");
+
+            // Wrapping the output in an object with a "data" array gives the XML converter one
+            // root, so each workspace becomes a child element.
+            string jsonWrapper = "{ \"data\" : [" + output + "]}";
+
+            XmlDocument doc = JsonConvert.DeserializeXmlNode(jsonWrapper);
+
+            // FirstChild is the wrapper's root element; each child node is one workspace.
+            foreach (XmlNode node in doc.FirstChild){
+
+                Workspace workspace = new Workspace();
+                string workspaceMonitor = "";
+
+                foreach (XmlNode propertyNode in node){
+
+                    if (propertyNode.Name == "name")
+                        workspace.name = propertyNode.FirstChild.Value;
+
+                    if (propertyNode.Name == "visible")
+                        workspace.isFocused = propertyNode.FirstChild.Value == "true" ? true : false;
+
+                    if (propertyNode.Name == "output")
+                        workspaceMonitor = propertyNode.FirstChild.Value;
+                }
+
+                // Workspaces on other outputs are skipped, leaving each instance with its own
+                // screen's list.
+                if (workspaceMonitor == monitor)
+                    workspaces.Add(workspace);
+            }
+        }
+
+        public string GetOutput(){
+            string output = "";
+
+            foreach(Workspace workspace in workspaces){
+                if (workspace.isFocused)
+                    output += Colors.GetColor(Colors.textcolor, Colors.backcolor);
+                else
+                    output += Colors.GetColor(Colors.offcolor, Colors.backcolor);
+
+                // Clicking a workspace makes the bar print its name.
+                output += "%{A:" + workspace.name + ":}      " + workspace.name + "%{A}" + StyleElements.GetSepRight(false);
+            }
+
+            return output;
+        }
+
+        public static string RunProgram(string dir)
+        {
+            Process process = new Process()
+            {
+                StartInfo = new ProcessStartInfo
+                {
+                    FileName = "sh",
+                    Arguments = "-c " + dir,
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true,
+                    CreateNoWindow = true
+                }
+            };
+            process.Start();
+
+            string output = "";
+            // ReadLine drops newlines, so multiline output is joined without separators; JSON
+            // parsing still works.
+            while (!process.StandardOutput.EndOfStream)
+            {
+                output += process.StandardOutput.ReadLine();
+            }
+            return output;
+        }
+    }
+}
