@@ -13,6 +13,7 @@ namespace TopBar
             // given here, so these names must match the outputs i3 reports exactly.
             i3Integration integration = new i3Integration("DVI-D-0");
             i3Integration integration2 = new i3Integration("DVI-D-1");
+            GoogleCalenderIntegration calendar = new GoogleCalenderIntegration();
 
             //Loops forever
             while(true)
@@ -29,6 +30,8 @@ namespace TopBar
                     " Workspaces: " +
                     StyleElements.GetArrowRight(Colors.maincolor, Colors.backcolor) +
                     integration.GetOutput() +
+                    StyleElements.Align("center") +
+                    calendar.GetTodaysWork() +
                     StyleElements.Align("right") +
                     StyleElements.LocalTime() +
                     "%{S+}" +
