@@ -31,10 +31,8 @@ namespace TopBar{
                 // Credentials are cached in a folder under the working directory, so the program
                 // must start from the same directory to reuse them.
                 string credPath = Directory.GetCurrentDirectory() + "/" + credFileName;
-                 // When the cache already exists, no authorization runs and credential stays null,
-                 // so the service is built with no user credential.
-                 if (!File.Exists(credPath))
-                    credential = GoogleWebAuthorizationBroker.AuthorizeAsync(
+                // Authorization runs on every start; it reuses the cached token when there is one.
+                credential = GoogleWebAuthorizationBroker.AuthorizeAsync(
                         GoogleClientSecrets.Load(stream).Secrets,
                         Scopes,
                         "user",

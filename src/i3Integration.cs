@@ -64,8 +64,9 @@ namespace TopBar{
                 else
                     output += Colors.GetColor(Colors.offcolor, Colors.backcolor);
 
-                // Clicking a workspace makes the bar print its name.
-                output += "%{A:" + workspace.name + ":}      " + workspace.name + "%{A}" + StyleElements.GetSepRight(false);
+                // Clicking a workspace makes the bar print its name; a colon in it is escaped, as an
+                // unescaped one would end the click command.
+                output += "%{A:" + workspace.name.Replace(":", "\\:") + ":}      " + workspace.name + "%{A}" + StyleElements.GetSepRight(false);
             }
 
             return output;
@@ -73,7 +74,7 @@ namespace TopBar{
 
         public static string RunProgram(string dir)
         {
-            Process process = new Process()
+            using Process process = new Process()
             {
                 StartInfo = new ProcessStartInfo
                 {
@@ -93,6 +94,8 @@ namespace TopBar{
             {
                 output += process.StandardOutput.ReadLine();
             }
+            // Disposing the process leaves a stream that was read open, so it is closed here.
+            process.StandardOutput.Close();
             return output;
         }
     }

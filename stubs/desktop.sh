@@ -32,8 +32,9 @@ until i3-msg -t GET_VERSION >/dev/null 2>&1; do sleep 0.1; done
 xrandr --setmonitor DVI-D-0 1024/270x768/203+0+0 screen >/dev/null
 xrandr --setmonitor DVI-D-1 1024/270x768/203+1024+0 none >/dev/null
 until i3-msg -t GET_OUTPUTS | grep -q '"DVI-D-0","active":true.*"DVI-D-1","active":true'; do sleep 0.1; done
-# An empty workspace vanishes when left; "open" keeps it with a placeholder window.
-i3-msg -q 'workspace 3; open; workspace 1; open; focus output DVI-D-1; workspace 4; open; workspace 2; open'
+# An empty workspace vanishes when left; "open" keeps it with a placeholder window. One name holds
+# a colon, as i3's "number:name" style does.
+i3-msg -q 'workspace "3:mail"; open; workspace 1; open; focus output DVI-D-1; workspace 4; open; workspace 2; open'
 
 port=${CALENDAR_PORT:-8765}
 export CALENDAR_EVENTS=${CALENDAR_EVENTS:-$run/events.json}

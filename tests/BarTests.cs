@@ -38,7 +38,7 @@ namespace TopBar.Tests
             Assert.Equal(new[] { "DVI-D-0", "DVI-D-1" }, workspaces.Select(w => (string)w["output"]).Distinct().OrderBy(o => o));
             foreach (JToken workspace in workspaces)
             {
-                string click = "%{A:" + workspace["name"] + ":}";
+                string click = "%{A:" + ((string)workspace["name"]).Replace(":", "\\:") + ":}";
                 int half = (string)workspace["output"] == "DVI-D-0" ? 0 : 1;
                 string color = (bool)workspace["visible"] ? Colors.textcolor : Colors.offcolor;
                 Assert.Contains(Colors.GetColor(color, Colors.backcolor) + click, halves[half]);

@@ -40,5 +40,15 @@ namespace TopBar.Tests
             Desktop.WriteEvents();
             Assert.StartsWith("None!", calendar.GetTodaysWork());
         }
+
+        [Fact]
+        public void AFileInPlaceOfTheTokenCacheStopsTheStartInsteadOfAskingWithNoCredential()
+        {
+            string folder = Directory.CreateTempSubdirectory().FullName;
+            File.Copy(Path.Combine(Desktop.Stubs, "client_secret.json"), Path.Combine(folder, "client_secret.json"));
+            File.WriteAllText(Path.Combine(folder, "client_credentials.json"), "");
+            Directory.SetCurrentDirectory(folder);
+            Assert.Throws<IOException>(() => new GoogleCalenderIntegration());
+        }
     }
 }
