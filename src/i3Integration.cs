@@ -10,7 +10,7 @@ namespace TopBar{
         private string monitor = "";
         public struct Workspace{
             public string name;
-            public bool isFocused;
+            public bool isVisible;
         };
 
         public i3Integration(string monitor)
@@ -42,7 +42,7 @@ namespace TopBar{
                         workspace.name = propertyNode.FirstChild.Value;
 
                     if (propertyNode.Name == "visible")
-                        workspace.isFocused = propertyNode.FirstChild.Value == "true" ? true : false;
+                        workspace.isVisible = propertyNode.FirstChild.Value == "true" ? true : false;
 
                     if (propertyNode.Name == "output")
                         workspaceMonitor = propertyNode.FirstChild.Value;
@@ -59,7 +59,7 @@ namespace TopBar{
             string output = "";
 
             foreach(Workspace workspace in workspaces){
-                if (workspace.isFocused)
+                if (workspace.isVisible)
                     output += Colors.GetColor(Colors.textcolor, Colors.backcolor);
                 else
                     output += Colors.GetColor(Colors.offcolor, Colors.backcolor);
@@ -72,14 +72,14 @@ namespace TopBar{
             return output;
         }
 
-        public static string RunProgram(string dir)
+        public static string RunProgram(string command)
         {
             using Process process = new Process()
             {
                 StartInfo = new ProcessStartInfo
                 {
                     FileName = "sh",
-                    Arguments = "-c " + dir,
+                    Arguments = "-c " + command,
                     UseShellExecute = false,
                     RedirectStandardOutput = true,
                     CreateNoWindow = true
