@@ -42,7 +42,7 @@ namespace TopBar{
                         workspace.name = propertyNode.FirstChild.Value;
 
                     if (propertyNode.Name == "visible")
-                        workspace.isVisible = propertyNode.FirstChild.Value == "true" ? true : false;
+                        workspace.isVisible = propertyNode.FirstChild.Value == "true";
 
                     if (propertyNode.Name == "output")
                         workspaceMonitor = propertyNode.FirstChild.Value;
