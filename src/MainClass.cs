@@ -1,6 +1,5 @@
 using System;
 using System.Threading;
-using Newtonsoft.Json;
 
 
 namespace TopBar
@@ -23,7 +22,7 @@ namespace TopBar
 
                 // After "%{S+}" the left and right blocks are drawn on the next screen, so the two
                 // halves must stay in this order to land on their screens.
-                string worksTarget =
+                string barLine =
                     "%{f}" +
                     StyleElements.Align("left") +
                     Colors.GetColor(Colors.textcolor, Colors.maincolor) +
@@ -45,7 +44,7 @@ namespace TopBar
                     StyleElements.LocalTime() +
                     "";
 
-                Console.WriteLine(worksTarget);
+                Console.WriteLine(barLine);
 
                 // The date and workspace list can lag by up to a second, as everything is rebuilt
                 // each pass.
