@@ -64,7 +64,7 @@ namespace TopBar{
                 request.TimeMin = DateTime.Now;
                 // The window runs from now to midnight at the start of the day after tomorrow,
                 // covering the rest of today and all of tomorrow.
-                request.TimeMax = DateTime.Today.Date.AddDays(2);
+                request.TimeMax = DateTime.Today.AddDays(2);
 
                 request.ShowDeleted = false;
                 request.SingleEvents = true;
